@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpriteController : MonoBehaviour
+{
+    public int distanceFromMainspriteX, distanceFromMainspriteY;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SuriCoordonates : MonoBehaviour
+{
+    public int xCoord;
+    public int yCoord;
+}
