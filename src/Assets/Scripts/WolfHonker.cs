@@ -33,7 +33,7 @@ public class WolfHonker : MainGameScript {
 
         foreach (ObjectSequence seq in wolfes) {
             seq.CurrentChildChanged+= new ObjectSequence.CurrentChildDelegate(registerEvent);
-            registerEvent(seq, seq.CurrentChildIndex);
+            registerEvent(seq, (uint)seq.CurrentChildIndex);
         }
     }
 
