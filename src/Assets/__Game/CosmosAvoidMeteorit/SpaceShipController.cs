@@ -241,6 +241,9 @@ public class SpaceShipController : MonoBehaviour
             up = true;
             down = true;
             left = true;
+            canPress = true;
+            shipSprite.transform.DOScale(1, 0.5f).SetEase(Ease.Linear);
+            foreach (var item in shipArrow) item.SetActive(true);
         }
     }
 }
