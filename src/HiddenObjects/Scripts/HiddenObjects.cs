@@ -9,6 +9,7 @@ using UnityEngine;
 public class HiddenObjects : EduUtils.Interface.MainGameScript
 {
     List<int> ObjectsCount = new List<int>();
+    List<int> levelInts = new List<int>();
     public AudioClip goodFX;
     public AudioClip badFX;
     public ObjectSequence Levels;
@@ -55,7 +56,6 @@ public class HiddenObjects : EduUtils.Interface.MainGameScript
         WhiteBg.GetComponent<SpriteRenderer>().DOFade(0, 0.5f).SetEase(Ease.Linear);
         List<int> ints = new List<int>();
         List<int> childInts = new List<int>();
-        List<int> levelInts = new List<int>();
 
         do
         {
