@@ -170,10 +170,10 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>Wobbles around where it started, ending there.</summary>
+        /// <summary>Wobbles around where it started in its parent, ending there.</summary>
         public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1, int vibrato = 10,
             float randomness = 90, bool snapping = false, bool fadeOut = true) =>
-            Position(t, duration, false, s => s, Shake(duration, strength, vibrato, fadeOut, true));
+            Position(t, duration, true, s => s, Shake(duration, strength, vibrato, fadeOut, true));
 
         /// <summary>Wobbles about the z axis, ending at the angle it started from.</summary>
         public static Tweener DOShakeRotation(this Transform t, float duration, float strength = 90, int vibrato = 10,
