@@ -64,7 +64,7 @@ public static class Build
 
     public static Camera Cam(float x = 0, float y = 0)
     {
-        var go = Obj("Main Camera");
+        var go = Obj("MainCamera");
         go.tag = "MainCamera";
         go.transform.position = new Vector3(x, y, -10);
         return go.AddComponent<Camera>();

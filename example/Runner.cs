@@ -89,7 +89,8 @@ public static class Runner
 
     static void Print(string text) => Engine.Output(Engine.time.ToString("0.00", CultureInfo.InvariantCulture) + " " + text);
 
-    /// <summary>One object a line: path, on/off, position, scale, z angle, a sequence's child, a sprite's alpha;
+    /// <summary>One object a line: path, on/off, position, scale, z angle, a sequence's child, a sprite's alpha,
+    /// whether an Animator runs;
     /// the inside of an inactive object is left out.</summary>
     static void Show(GameObject go, string path)
     {
@@ -102,6 +103,8 @@ public static class Runner
         var sprite = go.GetComponent<SpriteRenderer>();
         if (sprite != null && sprite.color.a < 0.995f) line += FormattableString.Invariant($" alpha {sprite.color.a:0.00}");
         if (sprite != null && !sprite.enabled) line += " hidden";
+        var animator = go.GetComponent<Animator>();
+        if (animator != null) line += animator.enabled ? " animating" : " still";
         Print(line);
         if (go.activeSelf)
             foreach (Transform child in t) Show(child.gameObject, path + "/" + child.name);
