@@ -4,7 +4,7 @@ using static Build;
 
 public static partial class Scenes
 {
-    /// <summary>Ten top buttons and nine left buttons (off/on) give the addends, shown again by two left digits and a
+    /// <summary>Twenty top buttons and nine left buttons (off/on) give the addends, shown again by two left digits and a
     /// right digit; three meteors, at scale 0, fly from the top toward their go positions at the bottom, crossing the
     /// EndBarrier; a radar in the top right corner sweeps over four circles.</summary>
     public static void CosmosAvoidMeteorit()
@@ -16,8 +16,8 @@ public static partial class Scenes
         game.badFX = Clip("badFX");
         game.WhiteBg = Sprite("WhiteBg");
         game.WhiteBg.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
-        game.topButtons = new ObjectSequence[10];
-        for (int i = 0; i < game.topButtons.Length; i++) game.topButtons[i] = Seq("topButton" + i, null, -6 + 0.7f * i, 4.3f, 2, "light");
+        game.topButtons = new ObjectSequence[20];
+        for (int i = 0; i < game.topButtons.Length; i++) game.topButtons[i] = Seq("topButton" + i, null, -6.6f + 0.6f * i, 4.3f, 2, "light");
         game.leftButtons = new ObjectSequence[9];
         for (int i = 0; i < game.leftButtons.Length; i++) game.leftButtons[i] = Seq("leftButton" + i, null, -8, 3.2f - 0.7f * i, 2, "light");
         game.leftNumber = new[] { Seq("leftNumber0", null, -7, -4.3f, 10, "digit"), Seq("leftNumber1", null, -6.5f, -4.3f, 10, "digit") };
