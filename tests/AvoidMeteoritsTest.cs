@@ -4,8 +4,6 @@ using Xunit;
 
 public class AvoidMeteoritsTest
 {
-    static int Lives() => Play.Find<LifeHUD>().transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
     /// <summary>Waits until an object of that name has come below the middle, then clicks it.</summary>
     static Play ClickWhenLow(Play play, string name)
     {
@@ -20,7 +18,7 @@ public class AvoidMeteoritsTest
         Play.Find<AvoidMeteorits>().toAsk = 1;
         play.Do("wait 2.9");
         Assert.Equal(new[] { "badFX" }, play.Sounds);
-        Assert.Equal(2, Lives());
+        Assert.Equal(2, Play.Lives);
 
         ClickWhenLow(play, "Magic(Clone)").Do("wait 1.5");
         Assert.Equal(new[] { "badFX", "goodFX" }, play.Sounds);
@@ -36,7 +34,7 @@ public class AvoidMeteoritsTest
         var play = new Play("AvoidMeteorits", 1).Do("key LeftArrow 5");
         Assert.Equal(280, GameObject.Find("shipHolder").transform.eulerAngles.z, 1);
         for (int i = 0; i < 3; i++) ClickWhenLow(play, "meteorPrefab(Clone)").Do("wait 1.5");
-        Assert.Equal(0, Lives());
+        Assert.Equal(0, Play.Lives);
         Assert.Contains("END GAME BAD", play.Logs);
         Assert.Equal("LOSE", play.Result);
         play.NoErrors();

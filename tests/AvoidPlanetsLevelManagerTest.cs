@@ -10,7 +10,7 @@ public class AvoidPlanetsLevelManagerTest
         var play = new Play("AvoidPlanetsLevelManager").Do("wait 0.5", "click planet0", "wait 1.5");
         Assert.Equal(new[] { "BAD OBJECT HIT" }, play.Logs);
         Assert.Equal(new[] { "click", "bad" }, play.Sounds);
-        Assert.Equal(2, GameObject.Find("LifeHUD").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        Assert.Equal(2, Play.Lives);
 
         play.Do("wait 2.5", "click item0", "wait 0.5");
         var body = GameObject.Find("space_ship").GetComponent<Rigidbody2D>();

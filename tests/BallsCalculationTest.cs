@@ -5,11 +5,7 @@ using Xunit;
 
 public class BallsCalculationTest
 {
-    static int Number(GameObject holder)
-    {
-        var d = holder.GetComponentsInChildren<ObjectSequence>();
-        return d.Length == 1 ? d[0].CurrentChildIndex : 10 * d[0].CurrentChildIndex + d[1].CurrentChildIndex;
-    }
+    static int Number(GameObject holder) => Play.Number(holder.GetComponentsInChildren<ObjectSequence>());
 
     [Fact]
     public void EachRoundAnsweredFromTheDigitsShownWinsAfterEightAndAWrongBallCostsALife()
@@ -19,7 +15,7 @@ public class BallsCalculationTest
         int lastOperator = -1;
         for (int round = 0; round < 8; round++)
         {
-            int left = 10 * game.leftCadruNumbers[0].CurrentChildIndex + game.leftCadruNumbers[1].CurrentChildIndex;
+            int left = Play.Number(game.leftCadruNumbers);
             int right = game.rightCadruNumber.CurrentChildIndex, op = game.operators.CurrentChildIndex;
             Assert.NotEqual(lastOperator, lastOperator = op);
             Assert.Equal(left, game.pinkBalls.Count(b => b.activeSelf));
@@ -34,7 +30,7 @@ public class BallsCalculationTest
                 string wrong = "ball" + (good + 1) % 7;
                 play.Do("click " + wrong, "click " + wrong);
                 Assert.Equal(new[] { "Bad Click" }, play.Logs.Where(l => l.EndsWith("Click")));
-                Assert.Equal(2, game.lifeHUD.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+                Assert.Equal(2, Play.Lives);
             }
             play.Do("click ball" + good, "wait 8");
         }

@@ -35,7 +35,7 @@ public class BriddgeScriptTest
         Assert.Equal(18, play.Logs.Count(l => l == "Good Click"));
         Assert.Contains("END GAME GOOD", play.Logs);
         Assert.Single(play.Sounds, "bad");
-        Assert.Equal(2, game.lifeHUD.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        Assert.Equal(2, Play.Lives);
         play.NoErrors();
     }
 }

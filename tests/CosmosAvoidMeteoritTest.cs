@@ -8,11 +8,7 @@ public class CosmosAvoidMeteoritTest
     static int Lit(CosmosAvoidMeteorit game) =>
         game.topButtons.Concat(game.leftButtons).Count(b => b.CurrentChildIndex == 1);
 
-    static int Shown(GameObject meteor)
-    {
-        var digits = meteor.GetComponentsInChildren<ObjectSequence>();
-        return digits[0].CurrentChildIndex * 10 + digits[1].CurrentChildIndex;
-    }
+    static int Shown(GameObject meteor) => Play.Number(meteor.GetComponentsInChildren<ObjectSequence>());
 
     [Fact]
     public void SixRightMeteorsWinAndAWrongOneCostsALife()

@@ -13,13 +13,12 @@ public class OperationCalcTest
         var game = Play.Find<OperationCalc>();
         var sum = Regex.Match(play.Logs.Last(l => l.Contains("=")), @"^(\d+)\+(\d+)=(\d+)$");
         int n = int.Parse(sum.Groups[1].Value), m = int.Parse(sum.Groups[2].Value), s = int.Parse(sum.Groups[3].Value);
-        Assert.Equal(n, 10 * game.Number1[0].CurrentChildIndex + game.Number1[1].CurrentChildIndex);
+        Assert.Equal(n, Play.Number(game.Number1));
         Assert.Equal(m, game.Number2.CurrentChildIndex);
         Assert.True(n >= 10 && m >= 1 && m <= 5 && s == n + m && s <= 31 && n % 10 + m < 10);
         Assert.Equal(n, game.leftBalls.GetComponentsInChildren<SpriteRenderer>().Count(r => r.color.a > 0.99f));
         Assert.Equal(m, game.rightBalls.GetComponentsInChildren<SpriteRenderer>().Count(r => r.color.a > 0.99f));
-        var shown = game.answers.Select(a => a.GetComponentsInChildren<ObjectSequence>())
-            .Select(d => 10 * d[0].CurrentChildIndex + d[1].CurrentChildIndex).ToList();
+        var shown = game.answers.Select(a => Play.Number(a.GetComponentsInChildren<ObjectSequence>())).ToList();
         int good = shown.IndexOf(s);
         Assert.InRange(shown[1 - good], s - 2, s + 2);
         if (wrong) play.Do("click circle" + (1 - good), "click circle" + (1 - good));
@@ -38,7 +37,7 @@ public class OperationCalcTest
         play.Do("wait 3");
         Round(play, true);
         Assert.Equal(new[] { "bad", "good" }, play.Sounds);
-        Assert.Equal(2, GameObject.Find("LifeHUD").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+        Assert.Equal(2, Play.Lives);
         Round(play, false);
         Round(play, false);
         Assert.Equal(new[] { "Bad Click", "Good click", "Good click", "Good click", "END GAME GOOD", "die: WIN" },

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
 
@@ -30,4 +31,11 @@ public class Play
     public void NoErrors() => Assert.DoesNotContain(Lines, l => l.Contains(" error "));
 
     public static T Find<T>() where T : Component => Object.FindObjectsOfType<T>().First();
+
+    /// <summary>The icons of the scene's LifeHUD still shown.</summary>
+    public static int Lives => Find<LifeHUD>().transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+
+    /// <summary>The number that digit sequences show, hidden ones left out.</summary>
+    public static int Number(IEnumerable<ObjectSequence> digits) =>
+        digits.Where(d => d.gameObject.activeSelf).Aggregate(0, (n, d) => n * 10 + d.CurrentChildIndex);
 }

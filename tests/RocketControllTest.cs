@@ -4,8 +4,6 @@ using Xunit;
 
 public class RocketControllTest
 {
-    static int Lives() => Play.Find<LifeHUD>().transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
     /// <summary>Steers under the lowest piece of that name still above the rocket until the game ends; a tap of
     /// 0.1 * sqrt(distance) s about gets there.</summary>
     static void SteerUnder(Play play, string piece)
@@ -28,7 +26,7 @@ public class RocketControllTest
         Play.Find<RocketControll>().needToCollect = 3;
         play.Do("key LeftArrow 0.6", "wait 2.4");
         Assert.Equal(new[] { "badFX" }, play.Sounds);
-        Assert.Equal(2, Lives());
+        Assert.Equal(2, Play.Lives);
         Assert.NotNull(GameObject.Find("silverPuff(Clone)"));
 
         SteerUnder(play, "effect");
@@ -46,7 +44,7 @@ public class RocketControllTest
         var play = new Play("RocketControll", 1);
         SteerUnder(play, "red");
         Assert.Equal("LOSE", play.Result);
-        Assert.Equal(0, Lives());
+        Assert.Equal(0, Play.Lives);
         Assert.Equal(3, play.Sounds.Count(s => s == "badFX"));
         Assert.Contains("END GAME BAD", play.Logs);
         play.Do("wait 4.5"); // the round of three rows going on ends

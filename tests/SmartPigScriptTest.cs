@@ -5,8 +5,7 @@ public class SmartPigScriptTest
 {
     static int Asked(SmartPigScript game)
     {
-        var left = game.OperationLeftNumber.Where(d => d.gameObject.activeSelf).Aggregate(0, (n, d) => n * 10 + d.CurrentChildIndex);
-        return left + game.OperationRightNumber.CurrentChildIndex;
+        return Play.Number(game.OperationLeftNumber) + game.OperationRightNumber.CurrentChildIndex;
     }
 
     [Fact]

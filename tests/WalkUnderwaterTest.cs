@@ -5,8 +5,7 @@ using Xunit;
 
 public class WalkUnderwaterTest
 {
-    static int Number(MultiDimensionalSpriteArray n) =>
-        (n[0].gameObject.activeSelf ? n[0].CurrentChildIndex * 10 : 0) + n[1].CurrentChildIndex;
+    static int Number(MultiDimensionalSpriteArray n) => Play.Number(n.elements);
 
     [Fact]
     public void ThreeScreensWonByPickingTheLargestAndASmallerPickCostsOneLifeOnce()
