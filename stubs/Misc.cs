@@ -9,8 +9,7 @@ namespace UnityEngine
     /// <summary>Orthographic, on a 1920x1080 screen.</summary>
     public class Camera : Behaviour
     {
-        const float Width = 1920, Height = 1080;
-        public float orthographicSize = 5;
+        const float Width = 1920, Height = 1080, orthographicSize = 5;
 
         /// <summary>The enabled camera tagged MainCamera, else the first one.</summary>
         public static Camera main => Engine.components.OfType<Camera>().Where(c => c.enabled && c.gameObject.Live)
@@ -67,7 +66,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.FrameTime;
-        public static float time => Engine.time;
     }
 
     public static class Debug

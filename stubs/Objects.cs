@@ -55,8 +55,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
@@ -221,13 +219,13 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             Vector3 p = localPosition + localRotation * Vector3.Scale(localScale, point);
             return parentTransform is null ? p : parentTransform.TransformPoint(p);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 p = parentTransform is null ? point : parentTransform.InverseTransformPoint(point);
             return Divide(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);

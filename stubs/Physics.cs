@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public abstract class Collider2D : Behaviour
     {
@@ -75,20 +75,18 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
         /// <summary>A kinematic body does not move.</summary>
         public bool isKinematic;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += force / mass * (mode == ForceMode2D.Impulse ? 1 : Engine.FrameTime);
+        /// <summary>An impulse on a body of mass 1.</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
     }
 
-    /// <summary>Pulls its own body and the connected one toward the given distance, as a damped spring.</summary>
+    /// <summary>Pulls its own body and the connected one toward the given distance, as a damped spring of 1 Hz.</summary>
     public class SpringJoint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
         public float distance = 1;
-        public float frequency = 1;
         public float dampingRatio;
 
         internal void Pull(float dt)
@@ -100,7 +98,7 @@ namespace UnityEngine
             if (length < 1e-5f) return;
             Vector2 n = d / length;
             Vector2 relative = connectedBody.velocity - own.velocity;
-            float w = 2 * MathF.PI * frequency;
+            float w = 2 * MathF.PI;
             float pull = w * w * (length - distance) + 2 * dampingRatio * w * (relative.x * n.x + relative.y * n.y);
             float share = own.isKinematic || connectedBody.isKinematic ? 1 : 0.5f;
             if (!own.isKinematic) own.velocity += n * pull * share * dt;
@@ -111,7 +109,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public struct RaycastHit2D

@@ -23,7 +23,7 @@ namespace EduUtils.Sound
         {
             var source = speakers.AddComponent<AudioSource>();
             source.clip = clip;
-            return new SoundClip(new AudibleSound(source), channel);
+            return new SoundClip(new AudibleSound(source));
         }
 
         public AudibleSound Play(SoundClip clip)
@@ -36,13 +36,7 @@ namespace EduUtils.Sound
     public class SoundClip
     {
         internal readonly AudibleSound sound;
-        public readonly string channel;
-
-        internal SoundClip(AudibleSound sound, string channel)
-        {
-            this.sound = sound;
-            this.channel = channel;
-        }
+        internal SoundClip(AudibleSound sound) { this.sound = sound; }
     }
 
     public class AudibleSound
