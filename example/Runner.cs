@@ -45,7 +45,7 @@ public static class Runner
             if ((w[0] == "point" || w[0] == "click" || w[0] == "press" || (w[0] == "show" && w.Length > 1))
                 && (target = GameObject.Find(w[1])) == null)
             {
-                Print("no object " + w[1]);
+                Engine.Print("no object " + w[1]);
                 return;
             }
             switch (w[0])
@@ -74,20 +74,18 @@ public static class Runner
                     foreach (var root in target == null ? Engine.SceneRoots : new[] { target })
                         Show(root, target == null ? root.name : w[1]);
                     break;
-                default: Print("unknown command: " + line.Trim()); break;
+                default: Engine.Print("unknown command: " + line.Trim()); break;
             }
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
         {
-            Print("bad command: " + line.Trim());
+            Engine.Print("bad command: " + line.Trim());
         }
     }
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
     static void Aim(Vector3 world) => Engine.mouseScreenPosition = Camera.main.WorldToScreenPoint(world);
-
-    static void Print(string text) => Engine.Output(Engine.time.ToString("0.00", CultureInfo.InvariantCulture) + " " + text);
 
     /// <summary>One object a line: path, on/off, position, scale, z angle, a sequence's child, a sprite's alpha,
     /// whether an Animator runs;
@@ -105,7 +103,7 @@ public static class Runner
         if (sprite != null && !sprite.enabled) line += " hidden";
         var animator = go.GetComponent<Animator>();
         if (animator != null) line += animator.enabled ? " animating" : " still";
-        Print(line);
+        Engine.Print(line);
         if (go.activeSelf)
             foreach (Transform child in t) Show(child.gameObject, path + "/" + child.name);
     }
