@@ -3,8 +3,11 @@ using static Build;
 
 public static partial class Scenes
 {
-    /// <summary>Seven maps of rocks and a goal (the first one shown). The spaceship starts bottom left with its four
-    /// arrow buttons around it; each goal stops it where the next map starts.</summary>
+    /// <summary>Seven maps of rocks and a goal (the first one shown). The spaceship starts bottom left, at (-6, -3), with
+    /// its four arrow buttons around it. It moves 1/12 a frame and stops on the first step that touches a rock or the goal
+    /// (0.9 apart): one that lies 0.83 past a whole number stops it on that number, and no step falls on the edge.
+    /// Each map has a way to its goal from (-6, -3), where a flight off the screen or the reload puts the ship back,
+    /// and from wherever the ship stops on the goal before it.</summary>
     public static void LevelChanger()
     {
         Cam();
@@ -16,13 +19,13 @@ public static partial class Scenes
         // each map: rocks as x, y pairs, then the goal
         float[][] maps =
         {
-            new[] { 0.85f, -3, 0, 3.85f },
-            new[] { -6.85f, 3, -6, -1.85f },
-            new[] { 6.85f, -1, 6, 3.85f, 1.15f, 3 },
-            new[] { 2, -3.85f, 7.85f, -3 },
-            new[] { 7, 2.85f, -3.85f, 2, -3, -2.85f },
-            new[] { 4.85f, -2, 4, 1.85f },
-            new[] { -4.85f, 1, -4, 3.85f, 3.85f, 3 },
+            new[] { 0.83f, -3, 0, 3.83f },
+            new[] { -6.83f, 3, -6, -1.83f, 2.83f, -3, 2.83f, -0.17f },
+            new[] { -6, 0.83f, -4.83f, -1, -3.17f, 0.83f },
+            new[] { 6.83f, 0, -6, 2.83f, 6.83f, 2.83f },
+            new[] { -3.83f, 2, -6, 3.83f, 0.83f, 3, 0, -1.83f, -3.83f, -1.83f },
+            new[] { 4.83f, -1, -6, 1.83f, 4.83f, 1.83f },
+            new[] { -4.83f, 1, -4, 3.83f, 2.83f, -3, 2.83f, 3 },
         };
         game.levels = new GameObject[maps.Length];
         for (int i = 0; i < maps.Length; i++)
