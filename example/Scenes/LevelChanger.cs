@@ -5,7 +5,8 @@ public static partial class Scenes
 {
     /// <summary>Seven maps of rocks and a goal (the first one shown). The spaceship starts bottom left, at (-6, -3), with
     /// its four arrow buttons around it. It moves 1/12 a frame and stops on the first step that touches a rock or the goal
-    /// (0.9 apart): one that lies 0.83 past a whole number stops it on that number, and no step falls on the edge.
+    /// (0.9 apart): one that lies 0.83 past a whole number, in the way the ship comes, stops it on that number, and no
+    /// step falls on the edge.
     /// Each map has a way to its goal from (-6, -3), where a flight off the screen or the reload puts the ship back,
     /// and from wherever the ship stops on the goal before it.</summary>
     public static void LevelChanger()
