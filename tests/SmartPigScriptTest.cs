@@ -9,11 +9,12 @@ public class SmartPigScriptTest
     }
 
     [Fact]
-    public void EverySumClickedWinsAndAWrongNumberCostsALife()
+    public void EverySumClickedWinsAndAWrongNumberCostsALifeOnceAndIsRightLater()
     {
         var play = new Play("SmartPigScript", 1).Do("wait 2", "click reListenBtn", "wait 2");
         Assert.Equal(new[] { "left", "two", "right", "three" }, play.Sounds);
-        play.Do("click reListenBtn", "wait 4", "click number1", "wait 1", "click number1");
+        // 7, wrong now, is the answer of the next round
+        play.Do("click reListenBtn", "wait 4", "click number7", "wait 1", "click number7");
         Assert.Equal(new[] { "left", "two", "right", "three", "badFX" }, play.Sounds.Skip(4));
         var game = Play.Find<SmartPigScript>();
         Assert.Equal(2, game.lifeHUD.GetComponentsInChildren<UnityEngine.SpriteRenderer>().Length);

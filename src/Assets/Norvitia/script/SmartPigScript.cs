@@ -129,6 +129,7 @@ public class SmartPigScript : MainGameScript {
         }
         plus.transform.DOScale(1,0.5f).SetEase(Ease.Linear).SetDelay(0.5f);
         GetLeftNumbersIndex();
+        MoonNumbers[summIndex].GetComponent<CircleCollider2D>().enabled = true;
         if (Moon.transform.eulerAngles.z > 200) {
             for (var i = 0; i < 10; i++) {
                 MoonNumbers[i].gameObject.SetActive(false);
