@@ -13,6 +13,7 @@ public class BarrierSpawner : MonoBehaviour
     public bool isOpen = true;
     public bool spawn = true;
     public int spawnPosition;
+    private int[] buttonAnimations = new int[2]; // spawns whose button still animates, by button
 
     // Start is called before the first frame update
 
@@ -32,33 +33,34 @@ public class BarrierSpawner : MonoBehaviour
             if (spawnPosition == 0)
             {
                 DirButtons[1].GetComponent<Animator>().enabled = true;
-                StartCoroutine(DisableButtons());
+                StartCoroutine(DisableButtons(spawnPosition));
             }
             else
             {
                 DirButtons[0].GetComponent<Animator>().enabled = true;
-                StartCoroutine(DisableButtons());
+                StartCoroutine(DisableButtons(spawnPosition));
             }
             Instantiate<GameObject>(barriers[spawnPosition], positions[spawnPosition].transform.position, transform.rotation);
             timer = delayTimer;      
         }
     }
 
-    IEnumerator DisableButtons()
+    IEnumerator DisableButtons(int side)
     {
+        buttonAnimations[1 - side]++;
         yield return new WaitForSeconds(6f);
-        DirButtons[1].GetComponent<Animator>().enabled = false;
-        DirButtons[0].GetComponent<Animator>().enabled = false;
+        if (--buttonAnimations[1 - side] == 0)
+            DirButtons[1 - side].GetComponent<Animator>().enabled = false;
 
         if (isOpen) {
-            if (spawnPosition == 0)
+            if (side == 0)
             {
                 DirButtons[1].GetComponent<SpriteRenderer>().DOFade(1, 0.1f).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     for (int i = 0; i < DirButtons.Length; i++)
                         DirButtons[i].GetComponent<SpriteRenderer>().DOFade(0.3f, 0.1f).SetEase(Ease.Linear).SetDelay(7f);
                 });
-            }else if (spawnPosition == 1)
+            }else if (side == 1)
             {
 
                 DirButtons[0].GetComponent<SpriteRenderer>().DOFade(1, 0.1f).SetEase(Ease.Linear).OnComplete(() =>
