@@ -38,4 +38,17 @@ public class BriddgeScriptTest
         Assert.Equal(2, Play.Lives);
         play.NoErrors();
     }
+
+    [Fact]
+    public void TwoPiecesSteppedOnWithinHalfASecondEachTakeAFoot()
+    {
+        var play = new Play("BriddgeScript", 1).Do("wait 3");
+        var game = Play.Find<BriddgeScript>();
+        var pass = game.briddges[0].GetComponent<PassTheBridgeSafely>();
+        var good = pass.Shapes[game.shapesIndex].GetComponentsInChildren<MouseEventSystem>().Select(m => m.transform).ToList();
+        play.Do("click " + Path(good[0]), "wait 0.6", "click " + Path(good[1]), "click " + Path(good[2]), "wait 0.6");
+        Assert.Equal(good[2].position, pass.foots[0].transform.position);
+        Assert.Equal(good[1].position, pass.foots[1].transform.position);
+        play.NoErrors();
+    }
 }

@@ -118,14 +118,14 @@ public class PassTheBridgeSafely : MonoBehaviour
                 {
                     foots[footIndex].transform.position = GoodShapeChild[targetIndex].transform.position;
                     footIndex++;
+                    if (footIndex > 1)
+                    {
+                        footIndex = 0;
+                    }
                 });
                  
                 Debug.Log("Good Click");
                 briddge.sManager.Play(briddge.goodFXClip);    
-                if (footIndex > 1)
-                {
-                    footIndex = 0;
-                }
                 curentListIndex++;
                 if (curentListIndex > maxListIndex)
             {
