@@ -35,12 +35,16 @@ public class CosmosAvoidMeteoritTest
     }
 
     [Fact]
-    public void EachTimeTheFirstMeteorReachesTheBarrierTheSumPoofsAndALifeGoes()
+    public void EachTimeTheRightMeteorReachesTheBarrierItPoofsAndALifeGoes()
     {
         var play = new Play("CosmosAvoidMeteorit", 1).Do("wait 2");
         var game = Play.Find<CosmosAvoidMeteorit>();
         var right = game.meteoriti.Single(m => Shown(m) == Lit(game));
-        play.Do("wait 12");
+        Assert.NotSame(game.meteoriti[0], right);
+        play.Do("wait 11"); // the first meteor, a wrong one, has crossed the barrier
+        Assert.Empty(play.Sounds);
+        Assert.True(right.activeSelf);
+        play.Do("wait 1");
         Assert.False(right.activeSelf);
         Assert.Equal(new[] { "badFX" }, play.Sounds);
         play.Do("wait 32");

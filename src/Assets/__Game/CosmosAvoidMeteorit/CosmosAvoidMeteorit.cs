@@ -68,14 +68,14 @@ public class CosmosAvoidMeteorit : MainGameScript
         {
             meteorInitialPosition[i] = meteoriti[i].transform.position;
             meteoriti[i].GetOrAddComponent<MouseEventSystem>().MouseEvent += ClickedMeteor;
+            meteoriti[i].GetOrAddComponent<ColliderEventSystem>().TriggerEntered += MeteoritTriggerCollision;
         }
-        meteoriti[goodMeteorIndex].GetOrAddComponent<ColliderEventSystem>().TriggerEntered += MeteoritTriggerCollision;
         DoStart();
     }
 
     private void MeteoritTriggerCollision(ColliderEventSystem eventTarget, Collider2D other)
     {
-        if (other.name.Contains("EndBarrier"))
+        if (other.name.Contains("EndBarrier") && eventTarget.gameObject == meteoriti[goodMeteorIndex])
         {
             Instantiate(poofEffect, meteoriti[goodMeteorIndex].transform.position, Quaternion.identity);
             meteoriti[goodMeteorIndex].SetActive(false);
