@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,21 @@ public class AttractPlanetsLevelManagerTest
         Assert.Equal(1, Play.Find<AttractPlanetsLevelManager>().currentLevelIndex);
         Assert.NotNull(GameObject.Find("Level2(Clone)/ship"));
         Assert.Equal("none", play.Result);
+        play.NoErrors();
+    }
+
+    [Fact]
+    public void ASecondShipEnteringTheTeleporterBeforeTheCheckCountsAsIn()
+    {
+        var play = new Play("AttractPlanetsLevelManager");
+        var level = Play.Find<AttractPlanetsLevelManager>().levels[0];
+        var second = Build.Circle("ship2", level.gameObject, 0, -3, 0.4f).AddComponent<ShipOrPlanetController>();
+        level.shipOrPlanetControllers = level.shipOrPlanetControllers.Append(second).ToArray();
+        play.Do("wait 0.5", "click ship", "click planet0");
+        for (int i = 0; i < 200 && !GameObject.Find("ship").GetComponent<ShipOrPlanetController>().isInTeleporter; i++) play.Do("wait 0.02");
+        GameObject.Find("ship2").transform.position = new Vector3(0, -0.5f, 0);
+        play.Do("wait 4");
+        Assert.Equal(new[] { "GOOD CLICK", "Change level" }, play.Logs);
         play.NoErrors();
     }
 

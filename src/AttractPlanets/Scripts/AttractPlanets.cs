@@ -47,12 +47,12 @@ public class AttractPlanets : MonoBehaviour
     {
         if (levelDone)
             return;
-        if (startedChecking)
-            return;
         if (!other.name.Contains("ship"))
             return;
-        startedChecking = true;
         other.gameObject.GetComponent<ShipOrPlanetController>().isInTeleporter = true;
+        if (startedChecking)
+            return;
+        startedChecking = true;
         StartCoroutine(CheckIfAllInTeleporter(waitTimeBeforeCheckIfAllInTeleporter));
     }
 
