@@ -26,6 +26,20 @@ public class RooftopTetrisTest
         play.NoErrors();
     }
 
+    [Fact]
+    public void AFormDroppedBeforeThePointerMeetsTheGridFillsTheCellsUnderItsShadow()
+    {
+        var play = new Play("RooftopTetris", 1).Do("wait 1");
+        var game = Play.Find<RooftopTetris>();
+        var cells = game.currentShadow.GetComponentsInChildren<SpriteController>()
+            .Select(b => game.grid[3 + b.distanceFromMainspriteX][4 + b.distanceFromMainspriteY]).ToList();
+        play.Do("click downButton", "wait 0.1");
+        Assert.Equal("put", play.Sounds.Single());
+        Assert.All(cells, c => Assert.Equal(2, c.CurrentChildIndex));
+        Assert.Equal(cells.Count, game.grid.Sum(row => row.elements.Count(c => c.CurrentChildIndex == 2)));
+        play.NoErrors();
+    }
+
     /// <summary>Moves the mouse onto the first cell where the falling form fits (or lies on full cells), sees its
     /// shadow there, and clicks to drop it.</summary>
     static void Drop(Play play, RooftopTetris game, bool fit)

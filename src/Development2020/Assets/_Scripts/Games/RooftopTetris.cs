@@ -219,6 +219,8 @@ public class RooftopTetris : MainGameScript
 
         currentForm = Instantiate(formPrefabs[formTypeIndex], new Vector3(0, formSpawnY, 0), Quaternion.identity);
         currentShadow = Instantiate(shadowPrefabs[formTypeIndex], grid[3][4].transform.position, Quaternion.identity);
+        lastGoodCellX = 3;
+        lastGoodCellY = 4;
         ColorizeCollisionedCells(3, 4);
 
         currentShadow.GetComponent<ShadowController>().currentForm = currentForm.transform;
