@@ -57,7 +57,7 @@ public class PuzzleScript : MonoBehaviour
         {
             int targetIndex = Array.IndexOf(cadru_parts, target);
 
-            if (targetIndex == partIndex && puzzle_parts.CurrentChild.transform.eulerAngles.z >= -1 && puzzle_parts.CurrentChild.transform.eulerAngles.z <= 1)
+            if (targetIndex == partIndex && (puzzle_parts.CurrentChild.transform.eulerAngles.z >= 359 || puzzle_parts.CurrentChild.transform.eulerAngles.z <= 1))
             {
 
                 canClick = false;
