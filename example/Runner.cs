@@ -66,8 +66,9 @@ public static class Runner
                     break;
                 case "key":
                     var key = Enum.Parse<KeyCode>(w[1]);
+                    float seconds = Number(w[2]);
                     Engine.keys.Add(key);
-                    Engine.Run(Number(w[2]));
+                    Engine.Run(seconds);
                     Engine.keys.Remove(key);
                     break;
                 case "show":

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,30 @@ public class RocketControllTest
         Assert.Equal(1, play.Sounds.Count(s => s == "badFX"));
         Assert.Null(GameObject.Find("rocket"));
         play.NoErrors();
+    }
+
+    [Fact]
+    public void ASpawnerWithOneRowKeepsDroppingItAndOneWithNoRowsLetsTheGameGoOn()
+    {
+        var play = new Play("RocketControll", 1);
+        var spawner = Play.Find<PlatformGO>();
+        spawner.platformPrefab = spawner.platformPrefab.Take(1).ToArray();
+        Assert.True(Task.Run(() => play.Do("wait 3.2")).Wait(10000));
+        Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name == "platformPrefab0(Clone)"));
+
+        play = new Play("RocketControll", 1);
+        Play.Find<PlatformGO>().platformCount = 0;
+        Assert.True(Task.Run(() => play.Do("wait 1")).Wait(10000));
+        Assert.Empty(Object.FindObjectsOfType<Rigidbody2D>());
+        play.NoErrors();
+    }
+
+    [Fact]
+    public void AKeyTypedWithoutItsTimeIsNotHeld()
+    {
+        var play = new Play("RocketControll", 1).Do("key LeftArrow", "wait 1");
+        Assert.Contains(play.Lines, l => l.EndsWith("bad command: key LeftArrow"));
+        Assert.Equal(0, GameObject.Find("rocket").transform.position.x);
     }
 
     [Fact]

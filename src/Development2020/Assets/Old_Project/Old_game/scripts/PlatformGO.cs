@@ -26,7 +26,7 @@ private int lastIndex;
     {
 
       
-        while (canSpawnWaves)
+        while (canSpawnWaves && platformCount > 0)
         {
 
 
@@ -41,7 +41,7 @@ private int lastIndex;
 
             //loop while the generated number is equal to the last one
    
-            while(r == lastIndex);
+            while(r == lastIndex && platformPrefab.Length > 1);
 
             //Assigning the generated value to the lastValue variable
             lastIndex = r;
