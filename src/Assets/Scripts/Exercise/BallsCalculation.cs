@@ -66,7 +66,7 @@ public class BallsCalculation : MainGameScript
     private Vector3 rightBallsInitialPosition;
     private Vector3 pinkParentPosition;
 
-    private bool canClick = true;
+    private bool canClick = false;
     private int greenBallsIndex;
 
     [ReadOnly]
