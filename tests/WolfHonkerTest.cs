@@ -13,7 +13,7 @@ public class WolfHonkerTest
         foreach (var wolf in wolves)
         {
             float x = GameObject.Find(wolf).transform.position.x;
-            if (x > 19.23f && Camera.main.transform.position.x < 1) play.Do("at 8 0", "wait 0.5");
+            if (x > 19.23f && Camera.main.transform.position.x < 1) play.Do("at 8 0", "wait 5");
             Assert.Equal(x > 19.23f ? 19.23f : 0, Camera.main.transform.position.x, 2);
             play.Do("click " + wolf, "wait 0.3", "click " + wolf);
             Assert.Equal(x, game.deadEye.position.x, 2);

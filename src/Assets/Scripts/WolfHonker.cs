@@ -88,7 +88,7 @@ public class WolfHonker : MainGameScript {
 
             Camera cam = EDUCam.Instance.attachedCamera;
             Vector3 newPosition = new Vector3(Mathf.Clamp(deadEyePos.x, 0, 19.23f), cam.transform.position.y, cam.transform.position.z);
-            cam.transform.position = Vector3.Lerp(cam.transform.position, newPosition, cameraMoveSpeed);
+            cam.transform.position = Vector3.Lerp(cam.transform.position, newPosition, cameraMoveSpeed * Time.deltaTime);
 
             if (wolfHolder.childCount == 0) {
                 Debug.Log("Found all wolfes");
