@@ -107,7 +107,7 @@ public class AvoidPlanetsLevelManager : MainGameScript
                 Debug.Log("END GAME BAD");
                 if (currentLevel != null)
                 {
-                    Destroy(currentLevel);
+                    Destroy(currentLevel.gameObject);
                     currentLevel = null;
                 }
                 die(0); //aici trateaza loose
