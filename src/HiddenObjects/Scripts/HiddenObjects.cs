@@ -147,9 +147,9 @@ public class HiddenObjects : EduUtils.Interface.MainGameScript
         hiddenSequence[targetIndex].CurrentChild.GetComponent<SpriteRenderer>().sortingLayerName = "Foreground8";
         hiddenSequence[targetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(0, 0.9f).SetDelay(0.5f).SetEase(Ease.Linear);
         hiddenSequence[targetIndex].transform.DOMove(TupPogoChilds[targetIndex].CurrentChild.transform.position, 0.5f).SetDelay(0.5f).SetEase(Ease.Linear);
-        hiddenSequence[targetIndex].gameObject.SetActive(false);
         TupPogoChilds[targetIndex].CurrentChild.GetComponent<SpriteRenderer>().DOFade(1, 1f).SetEase(Ease.Linear);
         yield return new WaitForSeconds(1f);
+        hiddenSequence[targetIndex].gameObject.SetActive(false);
             
             canClick = true;
             if (ObjectsCount.Count == hiddenSequence.Length)
