@@ -55,5 +55,7 @@ public class SpaceshipController : MonoBehaviour
         isBlinking = false;
         StopAllCoroutines();
         shipRenderer.enabled = true;
+        shipFires[0].SetActive(true);
+        shipFires[1].SetActive(true);
     }
 }
