@@ -37,6 +37,7 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
 
     ObjectSequence[] badAnswer;
     int badIndex;
+    int displayedBadNumer = 0;
 
     public GameObject[] answerBtn;
     public GameObject answerPosition;
@@ -236,7 +237,6 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
     {
         if (canInvoke)
         {
-            int displayedBadNumer = 0;
             FirstNumberRandom = new Randomizer(10, 31);
             SecondNumberRandom = new Randomizer(1, 5);
             goodIndexPositionRnd = new Randomizer(0, 1);
