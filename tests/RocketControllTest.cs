@@ -40,17 +40,19 @@ public class RocketControllTest
     }
 
     [Fact]
-    public void ASpawnerWithOneRowKeepsDroppingItAndOneWithNoRowsLetsTheGameGoOn()
+    public async Task ASpawnerWithOneRowKeepsDroppingItAndOneWithNoRowsLetsTheGameGoOn()
     {
         var play = new Play("RocketControll", 1);
         var spawner = Play.Find<PlatformGO>();
         spawner.platformPrefab = spawner.platformPrefab.Take(1).ToArray();
-        Assert.True(Task.Run(() => play.Do("wait 3.2")).Wait(10000));
+        var run = Task.Run(() => play.Do("wait 3.2"));
+        Assert.Same(run, await Task.WhenAny(run, Task.Delay(10000))); // no hang
         Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name == "platformPrefab0(Clone)"));
 
         play = new Play("RocketControll", 1);
         Play.Find<PlatformGO>().platformCount = 0;
-        Assert.True(Task.Run(() => play.Do("wait 1")).Wait(10000));
+        run = Task.Run(() => play.Do("wait 1"));
+        Assert.Same(run, await Task.WhenAny(run, Task.Delay(10000)));
         Assert.Empty(Object.FindObjectsOfType<Rigidbody2D>());
         play.NoErrors();
     }
