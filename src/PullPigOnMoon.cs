@@ -91,7 +91,6 @@ public class PullPigOnMoon : MainGameScript
 
         for (int i = 0; i < holes; i++)
         {
-            Color aux = numberFaces[badNumberFaces[i]].color;
             numberFaces[badNumberFaces[i]].color = holeColor;
         }
 
@@ -109,8 +108,8 @@ public class PullPigOnMoon : MainGameScript
 
             oldPigPosition = currentPigPosition;
 
-            int dirver = (int)target.CurrentChildIndex + 1;
-            currentPigPosition = currentPigPosition + dirver;
+            int diceValue = target.CurrentChildIndex + 1;
+            currentPigPosition = currentPigPosition + diceValue;
 
             Vector3 moveTargetVector;
 
@@ -123,7 +122,7 @@ public class PullPigOnMoon : MainGameScript
 
             pigSequence.setCurrentChildIndex(1);
 
-            pigTransform.DOMove(moveTargetVector, pigSegmentMoveSpeed * dirver).SetEase(Ease.Linear).OnComplete(CheckIfGoodNumberFace);
+            pigTransform.DOMove(moveTargetVector, pigSegmentMoveSpeed * diceValue).SetEase(Ease.Linear).OnComplete(CheckIfGoodNumberFace);
         }
     }
 
@@ -295,8 +294,8 @@ public class PullPigOnMoon : MainGameScript
         }
 
         while (zaruri[0].CurrentChildIndex == zaruri[1].CurrentChildIndex ||
-        (badNumberFaces.Contains((int)zaruri[0].CurrentChildIndex + 1 + currentPigPosition) &&
-        badNumberFaces.Contains((int)zaruri[1].CurrentChildIndex + 1 + currentPigPosition)))
+        (badNumberFaces.Contains(zaruri[0].CurrentChildIndex + 1 + currentPigPosition) &&
+        badNumberFaces.Contains(zaruri[1].CurrentChildIndex + 1 + currentPigPosition)))
         {
             zaruri[1].setCurrentChildIndex(UnityEngine.Random.Range(0, 6));
         }
