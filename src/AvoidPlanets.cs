@@ -66,7 +66,7 @@ public class AvoidPlanets : MonoBehaviour
         if (!other.name.Contains("space_ship"))
             return;
 
-        eventTarget.GetComponent<ColliderEventSystem>().TriggerEntered -= ItemToCollectEntered;
+        eventTarget.TriggerEntered -= ItemToCollectEntered;
         eventTarget.gameObject.SetActive(false);
 
         DoSound?.Invoke(1);

@@ -283,7 +283,7 @@ public class DoubleTrouble : MonoBehaviour
         if (other.name.Contains("tup") || other.name.Contains("porc"))
         {
             isEnd = true;
-            eventTarget.gameObject.GetComponent<ColliderEventSystem>().TriggerEntered -= EndEntered;
+            eventTarget.TriggerEntered -= EndEntered;
             canClick = false;
 
             Debug.Log("END REACHED");

@@ -10,7 +10,7 @@ public class BarriersScript : MonoBehaviour
 
         if (transform.position.y < -50)
         {
-            Destroy(gameObject.transform.gameObject);
+            Destroy(gameObject);
         }
         
     }

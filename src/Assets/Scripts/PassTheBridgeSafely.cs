@@ -84,10 +84,10 @@ public class PassTheBridgeSafely : MonoBehaviour
     private void ClickedBadShape(GameObject target, MouseEventType type) 
     {
         
-        if (type == MouseEventType.CLICK && !briddge.isDead && !clickedTargets.Contains(target.gameObject)) 
+        if (type == MouseEventType.CLICK && !briddge.isDead && !clickedTargets.Contains(target)) 
         {
             Debug.Log("Bad");
-            clickedTargets.Add(target.gameObject);
+            clickedTargets.Add(target);
             briddge.sManager.Play(briddge.badFXClip);
             if (briddge.lifeHUD.decreaseLifes() == 0) {
                 Debug.Log("END GAME BAD");
@@ -113,10 +113,10 @@ public class PassTheBridgeSafely : MonoBehaviour
 
 
                 GoodShapeChild[targetIndex].GetComponent<MouseEventSystem>().MouseEvent -= new GenericMouseEvent<GameObject>.MouseDelegate(ClickedShape);
-                Instantiate(ToonSplashEffect, GoodShapeChild[targetIndex].transform.position, Quaternion.identity);
+                Instantiate(ToonSplashEffect, GoodShapeChild[targetIndex].position, Quaternion.identity);
                 GoodShapeChild[targetIndex].GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).OnComplete(() => 
                 {
-                    foots[footIndex].transform.position = GoodShapeChild[targetIndex].transform.position;
+                    foots[footIndex].transform.position = GoodShapeChild[targetIndex].position;
                     footIndex++;
                     if (footIndex > 1)
                     {

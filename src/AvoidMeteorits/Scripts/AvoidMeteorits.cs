@@ -84,11 +84,11 @@ public class AvoidMeteorits : MainGameScript
 
             Instantiate(goodEffectPrefab, other.transform.position, Quaternion.identity);
             Destroy(other.gameObject);
-            float currentValue = (progressBar.transform.localScale.y + progressBarIncreaseRate);
+            float currentValue = progressBar.localScale.y + progressBarIncreaseRate;
             if (currentValue > 1)
                 currentValue = 1;
 
-            progressBar.transform.localScale = new Vector3(progressBar.transform.localScale.x, currentValue, progressBar.transform.localScale.z);
+            progressBar.localScale = new Vector3(progressBar.localScale.x, currentValue, progressBar.localScale.z);
             if (currentValue >= 1)
             {
                 CancelInvoke();

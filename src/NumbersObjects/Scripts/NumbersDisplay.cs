@@ -25,7 +25,7 @@ public class NumbersDisplay : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        for (int i = 0; i < (Numbers).Length; i++)
+        for (int i = 0; i < Numbers.Length; i++)
         {
 
             numbersChild = Numbers[i].GetComponentsInChildren<ObjectSequence>();
@@ -50,7 +50,7 @@ public class NumbersDisplay : MonoBehaviour
 
     IEnumerator displayNumbers()
     {
-        for (int i = 0; i < (Numbers).Length; i++)
+        for (int i = 0; i < Numbers.Length; i++)
         {
             Numbers[i].transform.DOScale(1, 0.2f).SetEase(Ease.OutBounce);
             yield return new WaitForSeconds(0.1f);

@@ -96,7 +96,6 @@ public class SmartPigScript : MainGameScript {
         Debug.Log("Piciorul drept: " + RightAssemblyIndex);
         if (LeftAssemblyIndex == 2) {
             MoonNumbers[LeftAssemblyIndex].transform.DOScale(1.3f, 0.5f).SetEase(Ease.OutBack).SetDelay(1);
-            Moon.transform.position = Moon.transform.position;
         }
         else if (LeftAssemblyIndex == 3)
         {

@@ -105,7 +105,7 @@ public class BallsCalculation : MainGameScript
         ballsInitPosition = new Vector3[ballsNumbers.Length];
         for (int i = 0; i < ballsNumbers.Length; i++)
         {
-            ballsInitPosition[i] = ballsNumbers[i].transform.GetChild(0).transform.position;
+            ballsInitPosition[i] = ballsNumbers[i].transform.GetChild(0).position;
         }
 
         foreach (GameObject ball in balls)
@@ -436,7 +436,7 @@ public class BallsCalculation : MainGameScript
         }
         for (int i = 0; i < ballsNumbers.Length; i++)
         {
-            ballsNumbers[i].transform.GetChild(0).transform.position = ballsInitPosition[i];
+            ballsNumbers[i].transform.GetChild(0).position = ballsInitPosition[i];
             var objectSequences = ballsNumbers[i].GetComponentsInChildren<ObjectSequence>();
             for (int j = 0; j <= 1; j++)
             {

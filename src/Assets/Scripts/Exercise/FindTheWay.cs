@@ -22,7 +22,7 @@ public class FindTheWay : MonoBehaviour
         ShipInitialPosition = spaceShip.transform.position;
 
         whiteBg.GetComponent<SpriteRenderer>().DOFade(0, 1.5f).SetEase(Ease.Linear);
-        arrowInitialPosition = new Vector3(arrow.transform.position.x, arrow.transform.position.y, arrow.transform.position.z);
+        arrowInitialPosition = arrow.transform.position;
     }
 
     void Update()

@@ -143,11 +143,11 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
                             
                             foreach (SpriteRenderer sp in leftBalls.GetComponentsInChildren<SpriteRenderer>())
                             {
-                                sp.GetComponent<SpriteRenderer>().DOFade(0, 0.5f).SetEase(Ease.Linear);
+                                sp.DOFade(0, 0.5f).SetEase(Ease.Linear);
                             }
                             foreach (SpriteRenderer sp in rightBalls.GetComponentsInChildren<SpriteRenderer>())
                             {
-                                sp.GetComponent<SpriteRenderer>().DOFade(0, 0.5f).SetEase(Ease.Linear);
+                                sp.DOFade(0, 0.5f).SetEase(Ease.Linear);
                             }
                             plus.GetComponent<SpriteRenderer>().DOFade(0, 0.5f).SetEase(Ease.Linear);
                             rightBalls.transform.position = rightBallInitialPosition;
@@ -279,12 +279,12 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
             var firstNum = leftBalls.GetComponentsInChildren<SpriteRenderer>();
             for (int i = 0; i < firstNumIndex; i++)
             {
-                firstNum[i].GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetDelay(.5f);
+                firstNum[i].DOFade(1, 0.5f).SetEase(Ease.Linear).SetDelay(.5f);
             }
             var secondNum = rightBalls.GetComponentsInChildren<SpriteRenderer>();
             for (int i = 0; i < secondNumIndex; i++)
             {
-                secondNum[i].GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetDelay(.5f);
+                secondNum[i].DOFade(1, 0.5f).SetEase(Ease.Linear).SetDelay(.5f);
             }
             plus.GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetDelay(.5f);
         }

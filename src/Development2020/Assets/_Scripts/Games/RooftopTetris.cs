@@ -221,7 +221,7 @@ public class RooftopTetris : MainGameScript
         currentShadow = Instantiate(shadowPrefabs[formTypeIndex], grid[3][4].transform.position, Quaternion.identity);
         lastGoodCellX = 3;
         lastGoodCellY = 4;
-        ColorizeCollisionedCells(3, 4);
+        ColorizeCollisionedCells(lastGoodCellX, lastGoodCellY);
 
         currentShadow.GetComponent<ShadowController>().currentForm = currentForm.transform;
 

@@ -111,8 +111,7 @@ public class RocketControll : EduUtils.Interface.MainGameScript
 		if (other.name.Contains("red"))
 		{
 			sManager.Play(badFXClip);
-			int currLifeLeftover = lifeHUD.decreaseLifes(); 
-			if (currLifeLeftover == 0)
+			if (lifeHUD.decreaseLifes() == 0)
 			{
 				canClick = false;
 				spawner.canSpawnWaves = false;
