@@ -46,30 +46,30 @@ public class LevelRandom : MainGameScript
 
     public void DoStart()
     {
-        int lIndex = 0;
+        int nextLevelIndex = 0;
 
         if(levelIndex == 0)
         {
-            lIndex = 2;
+            nextLevelIndex = 2;
         }
 
         if (levelIndex == 1)
         {
-            lIndex = 3;
+            nextLevelIndex = 3;
         }
 
         if (levelIndex == 2)
         {
-            lIndex = 0;
+            nextLevelIndex = 0;
         }
 
         if (levelIndex == 3)
         {
-            lIndex = 1;
+            nextLevelIndex = 1;
         }
 
 
         Levels[levelIndex].SetActive(false);
-        Levels[lIndex].SetActive(true);
+        Levels[nextLevelIndex].SetActive(true);
     }
 }

@@ -27,7 +27,7 @@ public class BriddgeScript : MainGameScript {
 
     [HideInInspector] public int shapesIndex;
 
-    Randomizer GetShapeRandom;
+    Randomizer shapeRandom;
 
 
     public SoundManager sManager;
@@ -70,9 +70,9 @@ public class BriddgeScript : MainGameScript {
 
     public void putQ() {
         currentBriddgeIndex++;
-        GetShapeRandom = new Randomizer(0, 3, true);
+        shapeRandom = new Randomizer(0, 3, true);
         do {
-           shapesIndex = GetShapeRandom.getRandom(false); 
+           shapesIndex = shapeRandom.getRandom(false); 
         }
         while (usedShapes.Contains(shapesIndex));
         

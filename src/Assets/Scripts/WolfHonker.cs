@@ -37,8 +37,8 @@ public class WolfHonker : MainGameScript {
         }
     }
 
-    void registerEvent(ObjectSequence sprite, uint index) {
-        sprite.CurrentChild.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(WolfHonker_MouseEvent);
+    void registerEvent(ObjectSequence sequence, uint index) {
+        sequence.CurrentChild.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(WolfHonker_MouseEvent);
     }
 
     private void WolfHonker_MouseEvent(GameObject target, MouseEventType type) {

@@ -36,9 +36,9 @@ public class AttractPlanets : MonoBehaviour
             clickableObject.GetOrAddComponent<EduUtils.Events.MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(SpaceObjectClicked);
         }
 
-        ColliderEventSystem script = teleporter.GetOrAddComponent<ColliderEventSystem>();
-        script.TriggerEntered += new ColliderEventSystem.ColliderDelegate(TeleporterEntered);
-        script.TriggerExited += new ColliderEventSystem.ColliderDelegate(TeleporterExited);
+        ColliderEventSystem teleporterEvents = teleporter.GetOrAddComponent<ColliderEventSystem>();
+        teleporterEvents.TriggerEntered += new ColliderEventSystem.ColliderDelegate(TeleporterEntered);
+        teleporterEvents.TriggerExited += new ColliderEventSystem.ColliderDelegate(TeleporterExited);
 
         putQ();
     }

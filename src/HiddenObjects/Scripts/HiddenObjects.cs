@@ -8,8 +8,8 @@ using UnityEngine;
 
 public class HiddenObjects : EduUtils.Interface.MainGameScript
 {
-    List<int> ObjectsCount = new List<int>();
-    List<int> levelInts = new List<int>();
+    List<int> foundObjects = new List<int>();
+    List<int> usedLevels = new List<int>();
     public AudioClip goodFX;
     public AudioClip badFX;
     public ObjectSequence Levels;
@@ -54,24 +54,24 @@ public class HiddenObjects : EduUtils.Interface.MainGameScript
     void DoStart()
     {
         WhiteBg.GetComponent<SpriteRenderer>().DOFade(0, 0.5f).SetEase(Ease.Linear);
-        List<int> ints = new List<int>();
-        List<int> childInts = new List<int>();
+        List<int> usedTopIndexes = new List<int>();
+        List<int> usedChildIndexes = new List<int>();
 
         do
         {
             levelIndex = levelRandom.getRandom();
-        } while (levelInts.Contains(levelIndex));
+        } while (usedLevels.Contains(levelIndex));
 
-        levelInts.Add(levelIndex);
+        usedLevels.Add(levelIndex);
 
         Levels.setCurrentChildIndex(levelIndex);
         
         do
         {
             lvlChildIndex = levelChildRandom.getRandom();
-        } while (childInts.Contains(lvlChildIndex));
+        } while (usedChildIndexes.Contains(lvlChildIndex));
 
-        childInts.Add(lvlChildIndex);
+        usedChildIndexes.Add(lvlChildIndex);
         TupPogo = Levels.CurrentChild.transform.GetChild(lvlChildIndex);
 
         hiddenIndex = lvlChildIndex + 2;
@@ -89,8 +89,8 @@ public class HiddenObjects : EduUtils.Interface.MainGameScript
             do
             {
                 topIndex = topObjectsRandom.getRandom();
-            } while (ints.Contains(topIndex));
-            ints.Add(topIndex);
+            } while (usedTopIndexes.Contains(topIndex));
+            usedTopIndexes.Add(topIndex);
             TupPogoChilds[i].setCurrentChildIndex(topIndex);      
             
             hiddenSequence[i].setCurrentChildIndex(topIndex);
@@ -132,7 +132,7 @@ public class HiddenObjects : EduUtils.Interface.MainGameScript
             {
                 canClick = false;
                 int targetIndex = System.Array.IndexOf(hiddenSequence, target);
-                ObjectsCount.Add(targetIndex);
+                foundObjects.Add(targetIndex);
                 StartCoroutine(doGoodClick(targetIndex));
                 sManager.Play(goodFXClip);
                 Instantiate(goodEffect, hiddenSequence[targetIndex].transform.position, Quaternion.identity);
@@ -152,7 +152,7 @@ public class HiddenObjects : EduUtils.Interface.MainGameScript
         hiddenSequence[targetIndex].gameObject.SetActive(false);
             
             canClick = true;
-            if (ObjectsCount.Count == hiddenSequence.Length)
+            if (foundObjects.Count == hiddenSequence.Length)
             {
 
                 Debug.Log("END LEVEL GOOD");
@@ -171,7 +171,7 @@ public class HiddenObjects : EduUtils.Interface.MainGameScript
                 }
                     
                     WhiteBg.GetComponent<SpriteRenderer>().DOFade(0, 0.5f).SetDelay(0.5f).SetEase(Ease.Linear);
-                    ObjectsCount.Clear();
+                    foundObjects.Clear();
                     asked += 1;
                     DoStart();
                 });

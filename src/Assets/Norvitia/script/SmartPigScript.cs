@@ -158,12 +158,12 @@ public class SmartPigScript : MainGameScript {
     }
 //shows the current sum and returns the next sum index
     public int GetLeftNumbersIndex() {
-      string path = summIndex.ToString();
-      char[] digitsFromPath = path.ToCharArray();
-      for (int i=0; i<path.Length; i++)
+      string digits = summIndex.ToString();
+      char[] digitChars = digits.ToCharArray();
+      for (int i=0; i<digits.Length; i++)
       {
           //convert number from string to int
-          int index = Int32.Parse(digitsFromPath[i].ToString()); 
+          int index = Int32.Parse(digitChars[i].ToString()); 
           if (summIndex <= 9) {
               Vector3 newPosition = new Vector3(OperationLeftNumber[1].transform.position.x - 0.12f, OperationLeftNumber[1].transform.position.y);
               OperationLeftNumber[0].transform.position = newPosition;

@@ -352,13 +352,13 @@ public class BallsCalculation : MainGameScript
         char[] goodStringArray = goodString.ToCharArray();
         for (int i = 0; i < goodString.Length; i++)
         {
-            int goodindex = int.Parse(goodStringArray[i].ToString());
+            int digit = int.Parse(goodStringArray[i].ToString());
             ObjectSequence[] objectSequences = ballsNumbers[goodIndex].GetComponentsInChildren<ObjectSequence>();
             Vector3 originalPosition = objectSequences[0].transform.position;
             if (MinusIndex < 10 && isMinus)
             {
                 Vector3 zeroVector = new Vector3(objectSequences[0].transform.position.x + 0.18f, objectSequences[0].transform.position.y);
-                objectSequences[0].setCurrentChildIndex(goodindex);
+                objectSequences[0].setCurrentChildIndex(digit);
                 objectSequences[0].transform.position = zeroVector;
                 objectSequences[1].gameObject.SetActive(false);
             }
@@ -366,7 +366,7 @@ public class BallsCalculation : MainGameScript
             {
                 objectSequences[0].transform.position = originalPosition;
                 objectSequences[1].gameObject.SetActive(true);
-                objectSequences[i].setCurrentChildIndex(goodindex);
+                objectSequences[i].setCurrentChildIndex(digit);
             }
         }
         return goodAnswerIndex;
@@ -391,20 +391,20 @@ public class BallsCalculation : MainGameScript
 
                 for (int j= 0; j < badString.Length; j++)
                 {
-                    int badindex = int.Parse(badStringArray[j].ToString());
+                    int digit = int.Parse(badStringArray[j].ToString());
 
                     if (randomBadIndex < 10)
                     {
                         Vector3 zeroVector = new Vector3(objectSequences[0].transform.position.x + 0.18f, objectSequences[0].transform.position.y);
                         objectSequences[1].gameObject.SetActive(false);
                         objectSequences[0].transform.position = zeroVector;
-                        objectSequences[0].setCurrentChildIndex(badindex);
+                        objectSequences[0].setCurrentChildIndex(digit);
                     }
                     else
                     {
                         objectSequences[1].gameObject.SetActive(true);
                         objectSequences[0].transform.position = originalPosition;
-                        objectSequences[j].setCurrentChildIndex(badindex);
+                        objectSequences[j].setCurrentChildIndex(digit);
                     }
                 }
             }

@@ -131,7 +131,7 @@ public class CosmosAvoidMeteorit : MainGameScript
                 Debug.Log("Good Click");
                 meteoriti[targetIndex].GetComponent<CircleCollider2D>().enabled = false;
                 sManager.Play(goodFXClip);
-                StartCoroutine(goodMeteoritIndex());
+                StartCoroutine(poofGoodMeteorit());
                 Asked++;
 
                 WhiteBg.GetComponent<SpriteRenderer>().DOFade(1, 0.5f).SetEase(Ease.Linear).SetDelay(1).OnComplete(() =>
@@ -217,7 +217,7 @@ public class CosmosAvoidMeteorit : MainGameScript
         canClick = true;
     }
 
-    private System.Collections.IEnumerator goodMeteoritIndex()
+    private System.Collections.IEnumerator poofGoodMeteorit()
     {
         yield return new WaitForSeconds(0.5f);
 

@@ -94,10 +94,10 @@ public class JarsCalc : MonoBehaviour
 
     public int GetFirstNumber()
     {
-        string message = maxIndex.ToString();
-        char[] cifraArray = message.ToCharArray();
+        string digits = maxIndex.ToString();
+        char[] cifraArray = digits.ToCharArray();
 
-        for (int i = 0; i < message.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
         {
             FirstCifra = int.Parse(cifraArray[i].ToString());
         }
@@ -105,10 +105,10 @@ public class JarsCalc : MonoBehaviour
     }
     public int GetSecondNumber()
     {
-        string message = emptyJars.Count.ToString();
-        char[] cifraArray = message.ToCharArray();
+        string digits = emptyJars.Count.ToString();
+        char[] cifraArray = digits.ToCharArray();
 
-        for (int i = 0; i < message.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
         {
             SecondCifra = int.Parse(cifraArray[i].ToString());
         }

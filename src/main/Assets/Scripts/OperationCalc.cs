@@ -292,10 +292,10 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
 
     public int GetFirstNumber()
     {
-        string message = firstNumIndex.ToString();
-        char[] cifraArray = message.ToCharArray();
+        string digits = firstNumIndex.ToString();
+        char[] cifraArray = digits.ToCharArray();
 
-        for (int i = 0; i < message.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
         {
             FirstCifra = int.Parse(cifraArray[i].ToString());
             Number1[i].setCurrentChildIndex(FirstCifra);
@@ -306,10 +306,10 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
 
     public int GetSummNumber()
     {
-        string message = summ.ToString();
-        char[] cifraArray = message.ToCharArray();
+        string digits = summ.ToString();
+        char[] cifraArray = digits.ToCharArray();
 
-        for (int i = 0; i < message.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
         {
             int cifra = int.Parse(cifraArray[i].ToString());
             answers[goodIndex].GetComponentsInChildren<ObjectSequence>()[i].setCurrentChildIndex(cifra);
@@ -318,10 +318,10 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
     }
     public int GetBadNumber()
     {
-        string message = badIndex.ToString();
-        char[] cifraArray = message.ToCharArray();
+        string digits = badIndex.ToString();
+        char[] cifraArray = digits.ToCharArray();
 
-        for (int i = 0; i < message.Length; i++)
+        for (int i = 0; i < digits.Length; i++)
         {
             int cifra = int.Parse(cifraArray[i].ToString());
 

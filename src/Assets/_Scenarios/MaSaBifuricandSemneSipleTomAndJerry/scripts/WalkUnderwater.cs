@@ -354,18 +354,18 @@ public class WalkUnderwater : MainGameScript {
 
   int GetMaxNumber() {
     int currentMax = -1;
-    int clickedNumberDetected;
+    int number;
 
     for (int i = 0; i < waterObjectNumbers.Length; i++) {
       if (waterObjects[i].gameObject.activeSelf) {
         if (waterObjectNumbers[i][0].gameObject.activeSelf) {
-          clickedNumberDetected = waterObjectNumbers[i][0].CurrentChildIndex * 10 + waterObjectNumbers[i][1].CurrentChildIndex;
+          number = waterObjectNumbers[i][0].CurrentChildIndex * 10 + waterObjectNumbers[i][1].CurrentChildIndex;
         } else {
-          clickedNumberDetected = waterObjectNumbers[i][1].CurrentChildIndex;
+          number = waterObjectNumbers[i][1].CurrentChildIndex;
         }
 
-        if (clickedNumberDetected > currentMax) {
-          currentMax = clickedNumberDetected;
+        if (number > currentMax) {
+          currentMax = number;
         }
       }
     }

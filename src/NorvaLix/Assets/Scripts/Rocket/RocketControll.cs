@@ -143,13 +143,13 @@ public class RocketControll : EduUtils.Interface.MainGameScript
 	void Move(Vector2 direction)
 	{
 		moveDirection = Vector2.MoveTowards(moveDirection, direction, acceleration * Time.deltaTime);
-		var screenBounds = (Vector2) Camera.main.ViewportToWorldPoint(new Vector2(0, 0));
+		var leftScreenBound = (Vector2) Camera.main.ViewportToWorldPoint(new Vector2(0, 0));
 		var rightScreenBound = (Vector2) Camera.main.ViewportToWorldPoint(new Vector2(1, 1));
 		rightScreenBound.x = rightScreenBound.x - 5;
-		screenBounds.x = screenBounds.x + 5;
-		var cp = (Vector2) transform.position;
-		cp = cp + (moveDirection * moveSpeed * Time.deltaTime);
-		cp.x = Mathf.Clamp(cp.x, screenBounds.x, rightScreenBound.x);
-		transform.position = cp;
+		leftScreenBound.x = leftScreenBound.x + 5;
+		var position = (Vector2) transform.position;
+		position = position + (moveDirection * moveSpeed * Time.deltaTime);
+		position.x = Mathf.Clamp(position.x, leftScreenBound.x, rightScreenBound.x);
+		transform.position = position;
 	}
 }
