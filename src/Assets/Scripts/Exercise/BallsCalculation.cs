@@ -61,7 +61,7 @@ public class BallsCalculation : MainGameScript
     private Vector3 ClawInitialPosition;
     private Vector3 ClawGamePosition;
     private Vector3 ballTargetPosition;
-    private Vector3[] HandsInitPosition;
+    private Vector3[] HandsInitRotation;
     private Vector3[] ballsInitPosition;
     private Vector3 rightBallsInitialPosition;
     private Vector3 pinkParentPosition;
@@ -97,10 +97,10 @@ public class BallsCalculation : MainGameScript
         rightBallsInitialPosition = rightBalls.transform.position;
         pinkParentPosition = BallsParent.transform.position;
         ballTargetPosition = Bule.transform.position;
-        HandsInitPosition = new Vector3[clawHads.Length];
+        HandsInitRotation = new Vector3[clawHads.Length];
         for (int i = 0; i < clawHads.Length; i++)
         {
-            HandsInitPosition[i] = clawHads[i].transform.eulerAngles;
+            HandsInitRotation[i] = clawHads[i].transform.eulerAngles;
         }
         ballsInitPosition = new Vector3[ballsNumbers.Length];
         for (int i = 0; i < ballsNumbers.Length; i++)
@@ -357,9 +357,9 @@ public class BallsCalculation : MainGameScript
             Vector3 originalPosition = objectSequences[0].transform.position;
             if (MinusIndex < 10 && isMinus)
             {
-                Vector3 zeroVector = new Vector3(objectSequences[0].transform.position.x + 0.18f, objectSequences[0].transform.position.y);
+                Vector3 oneDigitPosition = new Vector3(objectSequences[0].transform.position.x + 0.18f, objectSequences[0].transform.position.y);
                 objectSequences[0].setCurrentChildIndex(digit);
-                objectSequences[0].transform.position = zeroVector;
+                objectSequences[0].transform.position = oneDigitPosition;
                 objectSequences[1].gameObject.SetActive(false);
             }
             else
@@ -395,9 +395,9 @@ public class BallsCalculation : MainGameScript
 
                     if (randomBadIndex < 10)
                     {
-                        Vector3 zeroVector = new Vector3(objectSequences[0].transform.position.x + 0.18f, objectSequences[0].transform.position.y);
+                        Vector3 oneDigitPosition = new Vector3(objectSequences[0].transform.position.x + 0.18f, objectSequences[0].transform.position.y);
                         objectSequences[1].gameObject.SetActive(false);
-                        objectSequences[0].transform.position = zeroVector;
+                        objectSequences[0].transform.position = oneDigitPosition;
                         objectSequences[0].setCurrentChildIndex(digit);
                     }
                     else
@@ -422,7 +422,7 @@ public class BallsCalculation : MainGameScript
         Bule.transform.parent = null;
         for (int i = 0; i < clawHads.Length; i++)
         {
-            clawHads[i].transform.eulerAngles = HandsInitPosition[i];
+            clawHads[i].transform.eulerAngles = HandsInitRotation[i];
         }
         for (int i = 0; i < pinkBalls.Length; i++)
         {

@@ -125,9 +125,9 @@ public class OperationCalc : EduUtils.Interface.MainGameScript
                         {                            
                             for (int i = 0; i < answers.Length; i++)
                             {
-                                var answersBtn = answers[goodIndex].GetComponentsInChildren<ObjectSequence>();
+                                var goodAnswerDigits = answers[goodIndex].GetComponentsInChildren<ObjectSequence>();
                                 ResultNumbers[i].gameObject.transform.DOScale(1, 0.5f).SetEase(Ease.OutQuint);
-                                ResultNumbers[i].setCurrentChildIndex(answersBtn[i].CurrentChildIndex);
+                                ResultNumbers[i].setCurrentChildIndex(goodAnswerDigits[i].CurrentChildIndex);
                                 ZoomTarget.transform.DOScale(1.5f, 0.5f).SetEase(Ease.Linear);
                                 Vector3 cameraPosition;
                                 if (targetIndex == 0)
